@@ -185,7 +185,9 @@ public class BallBehavior : MonoBehaviour {
 		}
 		if(gameStarted)
 		{
-			NPCBehavior.instance.hitBlock = true;
+			// The chase starts here: BlockShot reads hitBlock only once, as the NPC lands 1.5
+			// seconds after the shot, before a miss of up to 2 seconds has ended its flight.
+			NPCBehavior.instance.StartChase();
 			myRB.isKinematic = false;
 		}
 		for(float t = 0; t < 1; t+= Time.deltaTime  * 4)

@@ -211,10 +211,10 @@ public class NPCBehavior : MonoBehaviour
     Vector3 DefensePos()
     {
         Vector3 diff = (PlayerControls.instance.transform.parent.position - flatHoopPos);
-        // Extends the hoop-to-player line past the player, so the NPC stands on the far side of
-        // the player from the hoop. The offset grows with the player's distance from the hoop: 10
+        // Steps back from the player along the player-to-hoop line, so the NPC stands between the
+        // player and the hoop. The offset grows with the player's distance from the hoop: 10
         // units away with desDistFromPlayer 0.1 gives 1 unit.
-        Vector3 desPos = PlayerControls.instance.transform.parent.position + (diff * desDistFromPlayer);
+        Vector3 desPos = PlayerControls.instance.transform.parent.position - (diff * desDistFromPlayer);
         // Keeps the NPC's own height so MoveTowards never lifts it toward the player's parent
         // height.
         desPos = new Vector3(desPos.x, transform.position.y, desPos.z);
