@@ -22,6 +22,7 @@ public class CameraMovement : MonoBehaviour {
 
 	public void Lighten()
 	{
+		StartCoroutine(GetLighter());
 	}
 
 	IEnumerator GetLighter()

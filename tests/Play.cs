@@ -14,12 +14,15 @@ static class Play
 	public static Transform body { get { return PlayerControls.instance.transform.parent; } }
 	public static bool markerOn { get { return FlashColor.instance.GetComponent<SpriteRenderer>().enabled; } }
 
+	public static Color sky;
+
 	// Loads the cover, then the court with one key.
 	public static void Court()
 	{
 		Program.Start();
 		Run(1, KeyCode.Space);
 		Run(1);
+		sky = Camera.main.backgroundColor;
 	}
 
 	public static void Run(int frames, params KeyCode[] keys)
