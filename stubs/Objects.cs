@@ -237,7 +237,7 @@ namespace UnityEngine
 		// Runs the routine at once up to its first yield; the frame loop resumes it after that.
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			Coroutine c = new Coroutine(this, routine);
+			Coroutine c = new Coroutine(routine);
 			c.Step();
 			Engine.coroutines.Add(c);
 			return c;
@@ -262,16 +262,14 @@ namespace UnityEngine
 
 	public class Coroutine
 	{
-		internal MonoBehaviour owner;
 		internal bool done;
 		internal int startFrame;
 		IEnumerator routine;
 		Coroutine inner;
 		float until;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+		internal Coroutine(IEnumerator routine)
 		{
-			this.owner = owner;
 			this.routine = routine;
 			startFrame = Engine.frame;
 		}
