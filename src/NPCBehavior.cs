@@ -395,11 +395,11 @@ public class NPCBehavior : MonoBehaviour
 
     void MoveToSpot(Vector3 spot)
     {
-        // Only leaves the sideline state if the NPC is not already there; a sideline walk keeps
-        // it.
+        // RunToSpot alone moves the NPC, so it waits idle: Moving would drive it to the shot target
+        // and shoot again. A sideline walk keeps the sideline state.
         if (myMoveState != MoveState.onSideline)
         {
-            myMoveState = MoveState.moving;
+            myMoveState = MoveState.idle;
         }
         myAnim.SetTrigger("StartMoving");
         StartCoroutine(RunToSpot(spot));
@@ -596,7 +596,7 @@ public class NPCBehavior : MonoBehaviour
             yield return null;
         }
 
-        float startAngle = transform.eulerAngles.z;
+        float startAngle = hand.localEulerAngles.z;
         float targAngle = 130f;
         float hA = 0f;
 

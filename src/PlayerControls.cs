@@ -627,6 +627,10 @@ public class PlayerControls : MonoBehaviour {
 			
 			yield return null;
 		}
+		// A key still held when the arm is down fires the shot here.
+		if(!shotDone){
+			DoTheShot((timeHeld / maxTime));
+		}
 		
 		// The arm returns to local zero, not to where it was before the shot.
 		SetPosY(startPos, leftArm);
@@ -680,6 +684,7 @@ public class PlayerControls : MonoBehaviour {
 	}
 	
 	public void IntroNPC(){
+		nPCIntrod = true;
 		StartCoroutine(CanvasIntro());
 		
 	}

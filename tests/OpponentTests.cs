@@ -76,6 +76,7 @@ public class OpponentTests
 		Assert.False(Play.player.oneOnOne.enabled);
 		Play.Until(() => Vector3.Distance(Play.npc.CenterSpot, Play.npc.transform.position) < 0.2f);
 		Assert.Equal(PlayerControls.OffDef.defense, Play.player.myOffDef);
+		Assert.All(Play.npc.allCols, col => Assert.True(col.enabled));
 	}
 
 	[Fact]

@@ -82,7 +82,7 @@ public class PlayerTests
 	}
 
 	[Fact]
-	public void ShotHeldForHalfPowerScoresAndATapMissesOnceTheWindUpPasses()
+	public void ShotHeldForHalfPowerScoresATapMissesAndAKeyHeldToTheEndStillShoots()
 	{
 		Play.Court();
 		Vector3 hoop = Play.ball.hoopPos;
@@ -101,6 +101,12 @@ public class PlayerTests
 		Vector3 missed = Play.FlightEnd();
 		Assert.InRange(Math.Abs(missed.x - hoop.x), 3.5f, 100);
 		Assert.InRange(Math.Abs(missed.z - hoop.z), 3.5f, 100);
+
+		Play.Court();
+		Play.PickUp();
+		Play.Shoot(120);
+		Assert.Null(Play.ball.attachedTrans);
+		Assert.False(Play.player.hasBall);
 	}
 
 	[Theory]
