@@ -344,12 +344,10 @@ public class BallBehavior : MonoBehaviour {
 		float forceY = Random.Range(100, 100);
 		float forceZ = RandomPosNeg(400, 600);
 
-		Vector3 joe = new Vector3(forceX, forceY, forceZ);
-
 		myRB.isKinematic = false;
 		// The flag is cleared here so a later shot is not stopped at once.
 		blocked = false;
-		myRB.AddForce(joe);
+		myRB.AddForce(new Vector3(forceX, forceY, forceZ));
 	}
 
 	void OnCollisionEnter(Collision col)
