@@ -314,7 +314,7 @@ public class NPCBehavior : MonoBehaviour
 
         float rightArmStartPos = rightArm.localPosition.y;
         float rAP = 0;
-        float rightARmStartAngle = rightArm.eulerAngles.z;
+        float rightArmStartAngle = rightArm.eulerAngles.z;
         float rightArmTargAngle = 210f;
         float rAA = 0;
 
@@ -333,7 +333,7 @@ public class NPCBehavior : MonoBehaviour
 
             rAP = Mathf.Lerp(rightArmStartPos, rightArmStartPos + armMoveDist, t);
             SetPosY(rAP, rightArm);
-            rAA = Mathf.LerpAngle(rightARmStartAngle, rightArmTargAngle, t);
+            rAA = Mathf.LerpAngle(rightArmStartAngle, rightArmTargAngle, t);
             SetAngleZ(rAA, rightArm);
 
             // Eases out with t³ - 3t² + 3t, which is 1 - (1 - t)³: the body rises fast and slows
@@ -369,7 +369,7 @@ public class NPCBehavior : MonoBehaviour
 
             rAP = Mathf.Lerp(rightArmStartPos + armMoveDist, rightArmStartPos, t);
             SetPosY(rAP, rightArm);
-            rAA = Mathf.LerpAngle(rightArmTargAngle, rightARmStartAngle, t);
+            rAA = Mathf.LerpAngle(rightArmTargAngle, rightArmStartAngle, t);
             SetAngleZ(rAA, rightArm);
             yield return null;
             t += Time.deltaTime * 2f;
