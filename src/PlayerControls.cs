@@ -331,8 +331,7 @@ public class PlayerControls : MonoBehaviour {
 		// Uses the marker's height so the distance is measured on the ground plane only.
 		checkPos = new Vector3(checkPos.x, ftpos.y, checkPos.z);
 		
-		float dist = Vector3.Distance(ftpos,checkPos);
-		return dist;
+		return Vector3.Distance(ftpos,checkPos);
 	}
 	public void PrepHandShake(){
 		StartCoroutine(PrepHandShakeAction());
